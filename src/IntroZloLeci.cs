@@ -9,11 +9,11 @@ public class IntroZloLeci : MonoBehaviour {
 
 	void Start () {
 		fa = GetComponent<FramesAnimation>();
-		fa.StartAnimating(FramesAnimation.Direction.Forward, loop:true);
+		fa.StartAnimating(FramesAnimation.Direction.Forward, force:true);
 	}
 	
 	void Update () {
 		if (fa.IsAnimatingFinished())
-			fa.StartAnimating(FramesAnimation.Direction.Forward, loop:true);
+			fa.StartAnimating(FramesAnimation.Direction.Forward, force:true);
 	}
 }

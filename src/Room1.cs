@@ -38,7 +38,9 @@ private AudioSource[] drawerGlobalSounds;
         AnimDrawer,
         Drawer,
         LastScene,
-        Pledge
+        Pledge,
+        ShowHalf,
+        Title
     }
 
     /// <summary>
@@ -748,8 +750,8 @@ Screen.showCursor = false;
                 }
                 break;
             case State.UnderBed:
-                // The cursor only steers the light while the centipede is hidden.
-                if (centipede.GetState() == Room1UnderBedCentipede.State.Hide && Globals.GetInputManager().IsCursorVisible())
+                // The cursor only steers the light while the centipede waits under the bed.
+                if (centipede.GetState() == Room1UnderBedCentipede.State.Free && Globals.GetInputManager().IsCursorVisible())
                 {
                     Vector3 p = underBedLight.transform.position;
                     p.x += (Globals.GetInputManager().GetCursorPosition().x - Room1.cx) / 2;
