@@ -37,7 +37,8 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			scene.Clear();
+			foreach (GameObject go in scene.ToArray())
+				MarkDestroyed(go);
 			scenes.Clear();
 			toDestroy.Clear();
 			Resources.assets.Clear();
@@ -98,7 +99,7 @@ namespace UnityEngine
 			{
 				if (scenes[i].Key != name)
 					continue;
-				foreach (GameObject go in scene)
+				foreach (GameObject go in scene.ToArray())
 					MarkDestroyed(go);
 				scene.Clear();
 				hovered = pressed = null;
@@ -458,7 +459,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsNotSerialized || f.IsInitOnly)
+					if (f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly)
 						continue;
 					if (t.Assembly != engine && (!f.IsPublic || !Serializable(f.FieldType)))
 						continue;
