@@ -572,9 +572,9 @@ public class BulbBoy : MonoBehaviour {
   }
 
   public void StartDreamHint(bool fadetomain) {
-    // Does nothing if already past the threshold, so a sleep in progress is not restarted; setting
-    // idleTime to the threshold marks it as started.
-    if (idleTime > idleThreshold) { return; }
+    // Does nothing once past the threshold out of idle, so a sleep in progress is not restarted;
+    // setting idleTime to the threshold marks it as started.
+    if ((idleTime > idleThreshold) && (aManager.GetActualAnimation() != "idle")) { return; }
     Debug.Log("StartDreamHint");
     if (fadetomain == true) {
       GameObject.Find("Room").GetComponent<global::Room1>().StartFadeToMain();

@@ -280,6 +280,13 @@ namespace UnityEngine
 			}
 		}
 
+		public int childCount { get { return children.Count; } }
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
+
 		public Vector3 position
 		{
 			get { return TransformPoint(Vector3.zero); }
