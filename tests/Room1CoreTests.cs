@@ -8,24 +8,6 @@ using Xunit;
 /// </summary>
 public class Room1CoreTests : Room1Scene
 {
-	static BulbBoy Boy { get { return Globals.GetBulbBoy(); } }
-	static InputManager Pointer { get { return Globals.GetInputManager(); } }
-	static string Pose { get { return Boy.aManager.GetActualAnimation(); } }
-
-	/// <summary>
-	/// The pan, then the first hint cloud: play begins when the cursor shows.
-	/// </summary>
-	public static void ReadyToPlay()
-	{
-		Assert.True(RunUntil(() => Room1.GetState() == Room1.State.Main && Pointer.IsCursorVisible(), 10));
-	}
-
-	public static void WalkTo(Vector3 p)
-	{
-		Click(p);
-		Assert.True(RunUntil(() => !Globals.GetWalkManager().IsActWalkInUse(), 10));
-	}
-
 	[Fact]
 	public void RoomStartPansTheCameraPlaysTheMusicAndShowsTheTime()
 	{

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Xunit;
 
 /// <summary>
 /// The Room1 scene as the game's scene gives it: every object its scripts look up by name, with the
@@ -22,6 +23,34 @@ public class Room1Scene : Scene
 	public Room1Scene()
 	{
 		Build();
+	}
+
+	public static BulbBoy Boy { get { return Globals.GetBulbBoy(); } }
+	public static InputManager Pointer { get { return Globals.GetInputManager(); } }
+	public static string Pose { get { return Boy.aManager.GetActualAnimation(); } }
+
+	/// <summary>
+	/// The pan, then the first hint cloud: play begins when the cursor shows.
+	/// </summary>
+	public static void ReadyToPlay()
+	{
+		Assert.True(RunUntil(() => Room1.GetState() == Room1.State.Main && Pointer.IsCursorVisible(), 10));
+	}
+
+	public static void WalkTo(Vector3 p)
+	{
+		Click(p);
+		Assert.True(RunUntil(() => !Globals.GetWalkManager().IsActWalkInUse(), 10));
+	}
+
+	/// <summary>
+	/// Points near the top so the bar comes down, then clicks the item at bar x.
+	/// </summary>
+	public static void TakeFromBar(float x)
+	{
+		Point(new Vector3(x, 6.25f, 0));
+		Run(0.3f);
+		Click(new Vector3(x, 6.25f, 0));
 	}
 
 	static GameObject Sound(string name, int count, float length = 1)
@@ -99,10 +128,10 @@ public class Room1Scene : Scene
 		hints.feedspiderHint = new Sprite();
 		hints.doorendHint = new Sprite();
 
+		BuildSpider();
 		BuildBulbBoy();
 		BuildHotspots();
 		BuildFlyAndLamp();
-		BuildSpider();
 		BuildUnderBed();
 		BuildDrawer();
 		BuildEnding();
