@@ -209,6 +209,7 @@ public class OpeningTests : Scene
 		Run(6);
 		Assert.Equal(0f, Find("domek_czysteZlo").transform.position.x, 2);
 		Assert.True(Find("zlo").transform.position.x > zloX);
+		Assert.True(RunUntil(() => Find("zlo").GetComponent<FramesAnimation>().GetDirection() == FramesAnimation.Direction.Reverse, 1));
 		Assert.True(RunUntil(() => Host.requestedLevel == "Room1", 3));
 		NoErrors();
 	}

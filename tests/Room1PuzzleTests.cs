@@ -23,7 +23,12 @@ public class Room1PuzzleTests : Room1Scene
 	public void InventoryShowsNewItemsCentresThemGrowsOnHoverGivesUseAndRemoves()
 	{
 		ReadyToPlay();
+		Point(new Vector3(2, 6, 0));
+		Run(0.3f);
+		Assert.Equal(6.25f, Bar.position.y, 2);
 		Point(new Vector3(2, -5, 0));
+		Run(0.5f);
+		Assert.Equal(8.8f, Bar.position.y, 2);
 		Inventory.Add("inventory:fly");
 		Run(0.3f);
 		Assert.Equal(6.25f, Bar.position.y, 2);
