@@ -88,8 +88,6 @@ namespace UnityEngine
 			Host.Register(this);
 		}
 
-		public GameObject() : this("New Game Object") { }
-
 		internal void Attach(Component c)
 		{
 			c.gameObject = this;

@@ -9,7 +9,6 @@ namespace UnityEngine
 	{
 		None = 0,
 		Return = 13,
-		Escape = 27,
 		Space = 32,
 		KeypadEnter = 271,
 		F1 = 282
