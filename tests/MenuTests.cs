@@ -95,26 +95,12 @@ public class MenuTests : Room1Scene
 		Assert.Equal(1f, logo.color.a);
 		Assert.Equal(0f, Time.timeScale);
 
-		Point(MenuCentre + new Vector3(0, -1.5f, 0));
-		Step();
-		Host.SetMouseButton(0, true);
-		Step();
-		Point(MenuCentre + new Vector3(1.5f, -1.5f, 0));
-		Step();
-		Host.SetMouseButton(0, false);
-		Step();
+		Drag(MenuCentre + new Vector3(0, -1.5f, 0), MenuCentre + new Vector3(1.5f, -1.5f, 0));
 		Assert.Equal(0.75f, AudioListener.volume, 3);
 		Assert.Equal(0.75f, Globals.volume, 3);
 		Assert.Equal(1.5f, Find("pointVol").transform.localPosition.x, 3);
 
-		Point(MenuCentre + new Vector3(0, -3.5f, 0));
-		Step();
-		Host.SetMouseButton(0, true);
-		Step();
-		Point(MenuCentre + new Vector3(-1.5f, -3.5f, 0));
-		Step();
-		Host.SetMouseButton(0, false);
-		Step();
+		Drag(MenuCentre + new Vector3(0, -3.5f, 0), MenuCentre + new Vector3(-1.5f, -3.5f, 0));
 		Assert.Equal(0.75f, Globals.gamma, 3);
 		Assert.Equal(0.75f, Find("Camera").GetComponent<CC_BrightnessContrastGamma>().gamma, 3);
 

@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -250,13 +249,8 @@ public class OpeningTests : Scene
 		Assert.Equal(0f, turner.transform.localRotation.x, 2);
 
 		Assert.Contains(Host.GUIContents(), (string s) => s.StartsWith("iTween can spin"));
-		StringWriter log = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(log);
 		Host.PressGUIButton("http://itween.pixelplacement.com");
-		Step();
-		System.Console.SetOut(console);
-		Assert.Contains("OpenURL: http://itween.pixelplacement.com", log.ToString());
+		Assert.Contains("OpenURL: http://itween.pixelplacement.com", Log(() => Step()));
 		NoErrors();
 	}
 }

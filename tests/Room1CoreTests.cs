@@ -59,9 +59,7 @@ public class Room1CoreTests : Room1Scene
 
 		Inventory.Add("inventory:fly");
 		Run(2.5f);
-		Point(new Vector3(0, 6.25f, 0));
-		Run(0.3f);
-		Click(new Vector3(0, 6.25f, 0));
+		TakeFromBar(0);
 		Assert.Equal(input.cursorUseFly, cursor.sprite);
 		Point(Bed);
 		Run(0.5f);

@@ -67,9 +67,7 @@ public class Room1PuzzleTests : Room1Scene
 		ReadyToPlay();
 		Inventory.Add("inventory:fly");
 		Run(2.5f);
-		Point(new Vector3(8, 6.25f, 0));
-		Run(0.3f);
-		Click(new Vector3(8, 6.25f, 0));
+		TakeFromBar(8);
 		Assert.Equal("idlesleepstart", Pose);
 		Run(0.1f);
 		Assert.Equal(8.8f, Bar.position.y, 1);
@@ -77,9 +75,7 @@ public class Room1PuzzleTests : Room1Scene
 		Run(1);
 		WalkTo(new Vector3(2, -5, 0));
 		Assert.True(RunUntil(() => Pose == "idle", 3));
-		Point(new Vector3(-8, 6.25f, 0));
-		Run(0.3f);
-		Click(new Vector3(-8, 6.25f, 0));
+		TakeFromBar(-8);
 		Run(0.6f);
 		Assert.True(Find("Menu(Clone)").GetComponent<Menu>().IsMenuVisible());
 		Assert.Equal(0f, Time.timeScale);
@@ -325,12 +321,7 @@ public class Room1PuzzleTests : Room1Scene
 		Assert.InRange(Find("PledgeEye").transform.localScale.x, 1.3f, 1.9f);
 		Assert.True(Find("PledgeStar").transform.localScale.x > 0 || RunUntil(() => Find("PledgeStar").transform.localScale.x > 0, 10));
 
-		System.IO.StringWriter log = new System.IO.StringWriter();
-		System.IO.TextWriter console = System.Console.Out;
-		System.Console.SetOut(log);
-		Press(KeyCode.Space);
-		System.Console.SetOut(console);
-		Assert.Contains("OpenURL: http://www.studio.example", log.ToString());
+		Assert.Contains("OpenURL: http://www.studio.example", Log(() => Press(KeyCode.Space)));
 		Assert.Equal("Start", Application.loadedLevelName);
 		NoErrors();
 	}

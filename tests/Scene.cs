@@ -148,6 +148,34 @@ public class Scene
 		Step();
 	}
 
+	/// <summary>
+	/// Presses at one world position, drags to another and lets go.
+	/// </summary>
+	public static void Drag(Vector3 from, Vector3 to)
+	{
+		Point(from);
+		Step();
+		Host.SetMouseButton(0, true);
+		Step();
+		Point(to);
+		Step();
+		Host.SetMouseButton(0, false);
+		Step();
+	}
+
+	/// <summary>
+	/// What the frames of the action write to standard output.
+	/// </summary>
+	public static string Log(System.Action action)
+	{
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.IO.TextWriter console = System.Console.Out;
+		System.Console.SetOut(log);
+		action();
+		System.Console.SetOut(console);
+		return log.ToString();
+	}
+
 	public static void Press(KeyCode key)
 	{
 		Host.SetKey(key, true);

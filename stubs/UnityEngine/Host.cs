@@ -37,15 +37,13 @@ namespace UnityEngine
 		/// </summary>
 		public static void Reset()
 		{
-			foreach (GameObject go in scene.ToArray())
-				MarkDestroyed(go);
+			ClearScene();
 			scenes.Clear();
 			toDestroy.Clear();
 			Resources.assets.Clear();
 			errors.Clear();
 			levelToLoad = null;
 			requestedLevel = null;
-			hovered = pressed = null;
 			Time.timeScale = 1;
 			Time.frameDelta = 0;
 			Time.realtimeSinceStartup = 0;
@@ -99,10 +97,7 @@ namespace UnityEngine
 			{
 				if (scenes[i].Key != name)
 					continue;
-				foreach (GameObject go in scene.ToArray())
-					MarkDestroyed(go);
-				scene.Clear();
-				hovered = pressed = null;
+				ClearScene();
 				Application.loadedLevelName = name;
 				Application.loadedLevel = i;
 				scenes[i].Value();
@@ -188,11 +183,7 @@ namespace UnityEngine
 
 			RunAwakeAndStart();
 			SendMouseEvents();
-			foreach (MonoBehaviour mb in Behaviours())
-			{
-				if (mb.started && mb.enabled)
-					Call(mb, "Update");
-			}
+			SendToStarted(Behaviours(), "Update");
 			foreach (GameObject go in scene.ToArray())
 			{
 				foreach (Animation a in go.GetComponents<Animation>())
@@ -201,11 +192,7 @@ namespace UnityEngine
 					s.Advance(deltaTime);
 			}
 			GUILayout.drawn.Clear();
-			foreach (MonoBehaviour mb in Behaviours())
-			{
-				if (mb.started && mb.enabled)
-					Call(mb, "OnGUI");
-			}
+			SendToStarted(Behaviours(), "OnGUI");
 			EndFrame();
 		}
 
@@ -322,7 +309,15 @@ namespace UnityEngine
 
 		static void Broadcast(GameObject go, string message)
 		{
-			foreach (Component c in go.components.ToArray())
+			SendToStarted(go.components.ToArray(), message);
+		}
+
+		/// <summary>
+		/// The message goes to the scripts that have started and are enabled.
+		/// </summary>
+		static void SendToStarted(IEnumerable<Component> components, string message)
+		{
+			foreach (Component c in components)
 			{
 				MonoBehaviour mb = c as MonoBehaviour;
 				if (mb != null && mb.started && mb.enabled)
@@ -399,6 +394,13 @@ namespace UnityEngine
 			if (go.transform.parent != null)
 				go.transform.parent.children.Remove(go.transform);
 			MarkDestroyed(go);
+		}
+
+		static void ClearScene()
+		{
+			foreach (GameObject go in scene.ToArray())
+				MarkDestroyed(go);
+			hovered = pressed = null;
 		}
 
 		static void MarkDestroyed(GameObject go)
