@@ -2,9 +2,9 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The host's part: registers the first scene and the title screen, starts scene 0, steps frames,
-/// clicks once on the title screen and prints the log and each level load until "BrightnessScreen"
-/// is asked for.
+/// The host's part: registers the headphones splash (scene 0), the start scene and the title screen,
+/// starts scene 0, steps frames, clicks once on the splash and once on the title screen and prints
+/// the log and each level load until "BrightnessScreen" is asked for.
 /// </summary>
 public static class Program
 {
@@ -13,21 +13,23 @@ public static class Program
 	public static void Main()
 	{
 		Host.Reset();
+		Host.RegisterScene("Splash", BuildSplash);
 		Host.RegisterScene("Start", BuildStart);
 		Host.RegisterScene("TitleScreen", BuildTitleScreen);
-		Host.LoadScene("Start");
+		Host.LoadScene("Splash");
 		Console.WriteLine("Level loaded: " + Application.loadedLevelName);
 
 		string level = Application.loadedLevelName;
 		for (int i = 0; i < 600 && Host.requestedLevel != "BrightnessScreen"; i++)
 		{
-			// A click after one second on the title screen: the button is held for a few frames.
-			if (level == "TitleScreen" && i == 60)
+			// A click one second in, on the splash, and one two seconds in, on the title screen: the
+			// button is held for a few frames.
+			if (i == 60 || (level == "TitleScreen" && i == 120))
 			{
-				Console.WriteLine("Click on the title screen");
+				Console.WriteLine("Click on the " + (level == "Splash" ? "splash" : "title screen"));
 				Host.SetMouseButton(0, true);
 			}
-			if (i == 65)
+			if (i == 65 || i == 125)
 				Host.SetMouseButton(0, false);
 			Host.Step(frame);
 			if (Application.loadedLevelName != level)
@@ -37,6 +39,15 @@ public static class Program
 			}
 		}
 		Console.WriteLine("Level asked for: " + Host.requestedLevel);
+	}
+
+	static void BuildSplash()
+	{
+		HeadphonesSplashScreen splash = new GameObject("Splash").AddComponent<HeadphonesSplashScreen>();
+		splash.nextLevel = "Start";
+		splash.splashSprite = new GameObject("splash");
+		splash.splashSprite.AddComponent<SpriteRenderer>();
+		new GameObject("bulb_boy_flscrn+headphones01_clickToStart").AddComponent<SpriteRenderer>();
 	}
 
 	static void BuildStart()

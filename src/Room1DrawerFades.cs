@@ -35,10 +35,11 @@ public class Room1DrawerFades : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Empty; the FadeOut state is never entered by the shown code.
+	/// Slides the drawer back up; Room1.StartFadeToMain calls it when he leaves the drawer.
 	/// </summary>
 	public void FadeOut()
 	{
+		this.state = Room1DrawerFades.State.FadeOut;
 	}
 
 	private void Start()

@@ -117,9 +117,15 @@ public class MenuTests : Room1Scene
 	}
 
 	[Fact]
-	public void RestartReloadsTheRoomAndQuitLeavesFullScreenForTheStart()
+	public void RestartReloadsTheRoomAndQuitLeavesFullScreenForTheSplashWhereTimeRunsAgain()
 	{
-		Host.RegisterScene("Start", () => Obj("Start"));
+		Host.RegisterScene("Splash", () =>
+		{
+			HeadphonesSplashScreen splash = Obj("Splash").AddComponent<HeadphonesSplashScreen>();
+			splash.splashSprite = Obj("splash");
+			Sprite(splash.splashSprite);
+			Sprite(Obj("bulb_boy_flscrn+headphones01_clickToStart"));
+		});
 		Host.RegisterScene("Room1", Build);
 		ReadyToPlay();
 		OpenMenu();
@@ -133,8 +139,10 @@ public class MenuTests : Room1Scene
 		Screen.fullScreen = true;
 		OpenMenu();
 		Click(MenuCentre + new Vector3(0, 1, 0));
-		Assert.Equal("Start", Application.loadedLevelName);
+		Assert.Equal("Splash", Application.loadedLevelName);
 		Assert.False(Screen.fullScreen);
+		Step();
+		Assert.Equal(1f, Time.timeScale);
 		NoErrors();
 	}
 }

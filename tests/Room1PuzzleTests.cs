@@ -234,6 +234,9 @@ public class Room1PuzzleTests : Room1Scene
 		Assert.Equal("1", StateManager.GetState("inventory:beetle"));
 		Assert.Equal("off", StateManager.GetState("drawer"));
 		Assert.False(Find("Komoda").GetComponent<Room1Drawer>().active);
+		Assert.Equal(0f, Find("Drawer").transform.position.y);
+		Assert.True(RunUntil(() => Find("Drawer").transform.position.y > 1, 3));
+		Assert.Equal(Room1.State.Drawer, Room1.GetState());
 		Assert.True(RunUntil(() => Room1.GetState() == Room1.State.Main, 5));
 		Assert.Equal(0f, Camera.main.transform.position.x);
 		Assert.False(Find("zuczek_idzie1").GetComponent<SpriteRenderer>().enabled);
