@@ -399,11 +399,10 @@ public class AManager
 				}
 			}
 			
-			 // When no named Animation is still playing, the current state restarts rather than
-			 // going to aAfter.
+			 // When no named Animation is still playing, the chain moves on to aAfter.
 			 if(started && actualTransient.aAfterCommand != null && actualTransient.aAfterCommand.aAfter != "")
 			{
-				StartAnimation(actualTransient.to);
+				StartAnimation(actualTransient.aAfterCommand.aAfter);
 			}
 		}
 		
@@ -416,7 +415,10 @@ public class AManager
 				{
 					if(c.fWrap)
 					{
-						c.f.StartAnimating(FramesAnimation.Direction.Forward,true);
+						if(c.fStart == -1)
+							c.f.StartAnimating((c.direction == 1) ? FramesAnimation.Direction.Forward : FramesAnimation.Direction.Reverse,true);
+						else
+							c.f.StartAnimating(c.fStart,c.fEnd);
 					}
 				}
 				else
@@ -446,7 +448,7 @@ public class AManager
 		
 		for(int i = 0; i < actualTransient.sCommands.Count; i++)
 		{
-			if(actualTransient.sPlayed[i] == false)
+			if(actualTransient.sPlayed[i] == false && actualTransient.sCommands[i].c == "startS")
 			{
 				if(actualTransient.sCommands[i].sound.isPlaying == false)
 				{

@@ -7,6 +7,7 @@ public class AlphaAnimation : MonoBehaviour
 {
 	public enum Direction {FadeIn,FadeOut};
 	
+	public string name = string.Empty;
 	public float alpha;
 	public float maxAlpha = 1;
 	
@@ -29,8 +30,8 @@ public class AlphaAnimation : MonoBehaviour
 
 		foreach(AlphaAnimation aa in aas)
 		{
-			// Matches the GameObject name, which all components share, so this returns the first
-			// component or null.
+			// Compares the public name field, which hides Object.name, as FramesAnimation.GetByName
+			// does.
 			if(aa.name == n)
 				return aa;
 		}

@@ -123,9 +123,9 @@ public class AuraAnimation : MonoBehaviour {
 			break;
 		case "fear1": case "fear2": case "fear3": case "fear4": case "fear5":
 			frame = faFear.GetFrame();
-			if(frame >= 1){
+			if(frame >= 6){
 				temp.y = -0.58f;
-			} else if(frame > 6){
+			} else if(frame > 1){
 				temp.y = -0.58f * (frame / 6);
 			}
 			break;
@@ -156,12 +156,11 @@ public class AuraAnimation : MonoBehaviour {
 			break;
 		case "usefly":
 			frame = faUseFly.GetFrame();
-			if(frame >= 24){
+			if(frame >= 22){
 				temp.x = 0.3f;
 				temp.y = -0.18f;
 			} else if(frame > 18){
-				// Ramps linearly between frames 18 and 22, then holds the full offset from frame
-				// 24.
+				// Ramps linearly between frames 18 and 22, then holds the full offset.
 				temp.x = 0.3f * ((frame - 18) / 4);
 				temp.y = -0.18f * ((frame - 18) / 4);
 			}

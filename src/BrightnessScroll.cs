@@ -69,7 +69,7 @@ public class BrightnessScroll : MonoBehaviour
 
 		Vector3 mp = Globals.GetInputManager().GetCursorPosition();
 		
-		if(Input.GetMouseButton(0))
+		if(Input.GetMouseButtonDown(0))
 		{
 			//kliknutie na slider
 			if(mp.x > hTopLeft.x && mp.x < hBottomRight.x && mp.y > hBottomRight.y && mp.y < hTopLeft.y)

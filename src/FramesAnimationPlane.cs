@@ -159,7 +159,7 @@ public class FramesAnimationPlane : MonoBehaviour {
 		if(startFrame < endFrame && actualFrame > endFrame){
 			actualFrame -= (endFrame - startFrame) + 1;
 		} else if(startFrame > endFrame && actualFrame < endFrame){
-			actualFrame += (endFrame - startFrame) + 1;
+			actualFrame += (startFrame - endFrame) + 1;
 		} else {
 			actualFrame = startFrame;
 		}

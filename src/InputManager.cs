@@ -30,7 +30,7 @@ public class InputManager : MonoBehaviour {
     public Sprite cursorUseBroom;
     //hovers
     float hoverTime;
-    string hoverName;
+    string hoverName = string.Empty;
     SpriteRenderer hoverBed;
     SpriteRenderer hoverDoor;
     SpriteRenderer hoverKrolik;
@@ -203,11 +203,11 @@ public class InputManager : MonoBehaviour {
     float hoverShowTime = 0.1f;
 
     /// <summary>
-    /// The highlight being faded in is skipped only during the window. Others fade at 2 alpha per
+    /// The highlights being faded in are skipped only during the window. Others fade at 2 alpha per
     /// second inside it and 0.5 per second after it, never below 0.
     /// </summary>
     void HideOneHover(SpriteRenderer sp, ref Color C){
-        if(hoverTime < hoverShowTime && hoverName == sp.name)
+        if(hoverTime < hoverShowTime && hoverName.Contains(sp.name))
             return;
         if(hoverTime < hoverShowTime){
             C.a -= Time.deltaTime / 0.5f;
@@ -220,11 +220,12 @@ public class InputManager : MonoBehaviour {
     }
     
     /// <summary>
-    /// hoverName is set even after the window ends, so a steady hover keeps its name and does not
-    /// restart hoverTime. The cap is 1.0 in the Room1 Drawer state and 0.35 otherwise.
+    /// hoverName is set even after the window ends, so a steady hover keeps its names and does not
+    /// restart hoverTime; an object with two highlights adds both names. The cap is 1.0 in the
+    /// Room1 Drawer state and 0.35 otherwise.
     /// </summary>
     void FadeInHover(SpriteRenderer sp, ref Color C){
-        hoverName = sp.name;
+        hoverName += sp.name;
         if(hoverTime >= hoverShowTime)
             return;
         C.a += Time.deltaTime / 0.4f;
@@ -264,7 +265,7 @@ public class InputManager : MonoBehaviour {
         if(!hoversEnabled)
             return;
         // HideHovers must run before hoverName is cleared, because it still needs last frame's
-        // name to spare the highlight being faded in.
+        // names to spare the highlights being faded in.
         HideHovers();
         string oldHoverName = hoverName;
         hoverName = string.Empty;
@@ -506,7 +507,6 @@ public class InputManager : MonoBehaviour {
             else {
             type = newType;
             cursorTag = newCursorTag;
-            updateHover(newCursorTag);
             color = orginalColor;
             if(type == CursorType.Standard){
                 SetCursor(cursorStandard, centerStandard);

@@ -180,7 +180,7 @@ public class InventoryItem : MonoBehaviour
 
 	void Update()
 	{
-		bool isOverIn = MouseOver();
+		bool isOverIn = state != State.FadedOut && state != State.FadeOut && MouseOver();
 
 		switch (state)
 		{

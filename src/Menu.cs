@@ -292,7 +292,7 @@ public class Menu : MonoBehaviour {
 		
 		switch (state) {
 			case State.Finished:
-				if (Input.GetKey(KeyCode.F1)) {
+				if (Input.GetKeyDown(KeyCode.F1)) {
 					StartMenu();
 				}
 				break;
@@ -334,7 +334,7 @@ public class Menu : MonoBehaviour {
 			case State.Showing:				
 				Time.timeScale = 0f;
 				
-				if (Input.GetKey(KeyCode.F1)) {
+				if (Input.GetKeyDown(KeyCode.F1)) {
 					FinishMenu();
 				}
 

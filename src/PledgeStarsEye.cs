@@ -20,7 +20,7 @@ public class PledgeStarsEye : MonoBehaviour {
 		time += Time.deltaTime;
 
 		// Scale swings between 1.3 and 1.9, about every 3.14 seconds.
-		float v = 1.6f + 0.3f * Mathf.Sin(2 * time);
+		float v = 1.6f + 0.3f * Mathf.Sin(2 * time + fi);
 		scale.x = scale.y = scale.z = v;
 		transform.localScale = scale;
 		

@@ -83,7 +83,7 @@ public class Room1Electrocity : MonoBehaviour {
 				// Leaves TurnOn once BulbBoy plays neither electro animation, so the spark cannot
 				// outlive the shock.
 				if(GameObject.Find ("BulbBoy").GetComponent<BulbBoy>().aManager.GetActualAnimation () != "electro" 
-				   && GameObject.Find ("BulbBoy").GetComponent<BulbBoy>().aManager.GetActualAnimation () != "takeelectro") HideElectric ();
+				   && GameObject.Find ("BulbBoy").GetComponent<BulbBoy>().aManager.GetActualAnimation () != "takeelectro") { HideElectric (); break; }
 				// BulbBoy's light grows by 0.25 to 5 from its saved radius each frame; e.g. 2 plus
 				// 1.3 gives 3.3.
 				float dif = Random.Range (0.25f, 5f);

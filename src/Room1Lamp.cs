@@ -97,10 +97,10 @@ public class Room1Lamp : MonoBehaviour {
 				startProgress -= Time.deltaTime / 1.6f;
 				startProgress = Mathf.Clamp01 (startProgress);
 		} else {
-				// Runs once when electro ends; the lamp spark is shown, not hidden, here.
+				// Runs once when electro ends, hiding both sparks.
 				if (lampState) {
 						GameObject.Find ("kabel_prad01").GetComponent<Room1Electrocity> ().HideElectric ();
-						GameObject.Find ("kabel_prad01OnTheLamp").GetComponent<Room1ElectrocityOnTheLamp> ().ShowElectric ();
+						GameObject.Find ("kabel_prad01OnTheLamp").GetComponent<Room1ElectrocityOnTheLamp> ().HideElectric ();
 				}
 				lampState = false;
 				elipseOnTheFloor.GetComponent<Light2D>().enabled = false;

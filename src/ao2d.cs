@@ -31,8 +31,7 @@ public class ao2d : MonoBehaviour
 	{
 		offset.x = orginalPos.x - lightSource.transform.position.x;
 		offset.z = 0.0f;
-		// Uses the stored z against the light's y.
-		offset.y = orginalPos.z - lightSource.transform.position.y;
+		offset.y = orginalPos.y - lightSource.transform.position.y;
 		offset.Normalize();
 		// Flattens vertical movement to 40% after normalizing.
 		offset.y *= 0.4f;

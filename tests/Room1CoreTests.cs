@@ -295,6 +295,8 @@ public class Room1CoreTests : Room1Scene
 		Transform shadow = Find("KrolikShadow").transform;
 		Assert.Equal(Vector3.zero.ToString(), aura.localPosition.ToString());
 		Assert.True(shadow.position.x < Krolik.x);
+		Vector3 light = Find("BulbBoyLight").transform.position;
+		Assert.Equal(0.4f * (Krolik.y - light.y) / (Krolik.x - light.x), (shadow.position.y - Krolik.y) / (shadow.position.x - Krolik.x), 3);
 
 		Click(new Vector3(-9, -4, 0));
 		bool low = false;

@@ -209,6 +209,11 @@ public class Room1PuzzleTests : Room1Scene
 		Point(new Vector3(203, -2, 0));
 		Step(2);
 		Assert.Equal(new Vector3(203, -2, 0).ToString(), Find("DrawerLight").transform.position.ToString());
+		Point(new Vector3(201, 4, 0));
+		Run(0.12f);
+		Assert.Equal("zapalki", Pointer.GetCursorTag());
+		Assert.InRange(Find("hoverZapalki1").GetComponent<SpriteRenderer>().color.a, 0.2f, 1);
+		Assert.Equal(Find("hoverZapalki2").GetComponent<SpriteRenderer>().color.a, Find("hoverZapalki1").GetComponent<SpriteRenderer>().color.a);
 
 		Transform beetle = Find("zuczek_idzie1").transform;
 		Click(new Vector3(201, 0, 0));

@@ -35,6 +35,23 @@ public class SharedPartsTests : Scene
 		fa.Devaluate();
 		Assert.False(fa.IsAnimatingFinished());
 
+		GameObject door = Obj("door");
+		Texture2D[] textures = { new Texture2D(), new Texture2D(), new Texture2D() };
+		for (int i = 0; i < textures.Length; i++)
+			Host.AddResource("door/" + i, textures[i]);
+		door.AddComponent<MeshRenderer>();
+		FramesAnimationPlane plane = door.AddComponent<FramesAnimationPlane>();
+		plane.framesFolder = "door";
+		fa.returnToStartOnFinish = plane.returnToStartOnFinish = true;
+		Step();
+		fa.StartAnimating(FramesAnimation.Direction.Reverse, true);
+		plane.StartAnimating(FramesAnimationPlane.Direction.Reverse, true);
+		Assert.True(RunUntil(() => fa.IsAnimatingFinished(), 1));
+		Assert.InRange(fa.GetFrame(), 8, 10);
+		Assert.True(plane.IsAnimatingFinished());
+		Assert.InRange(plane.GetFrame(), 1, 3);
+		Assert.NotEqual(textures[0], door.renderer.material.mainTexture);
+
 		fa.SetSpeedMultiplier(2);
 		fa.StartAnimating(6, 8);
 		Run(0.04f);
@@ -118,6 +135,27 @@ public class SharedPartsTests : Scene
 		Step();
 		manager.Update();
 		Assert.Equal("idle", manager.GetActualAnimation());
+
+		Clip(go, "swing", 0.5f);
+		manager.BeginTransient();
+		manager.AddCommand(new AManager.ACommand("stopS", sound));
+		manager.AddCommand(new AManager.ACommand("startF", fa, -1, true));
+		manager.AddCommand(new AManager.ACommand("startA", go.GetComponent<Animation>(), "swing", false));
+		manager.AddCommand(new AManager.ACommand("afterA", "idle"));
+		manager.EndTransient("idle", "swing");
+		manager.BeginTransient();
+		manager.EndTransient("swing", "idle");
+		sound.Play();
+		manager.StartAnimation("swing");
+		for (int i = 0; i < 20; i++)
+		{
+			Step();
+			manager.Update();
+			Assert.False(sound.isPlaying);
+			Assert.Equal(FramesAnimation.Direction.Reverse, fa.GetDirection());
+		}
+		Assert.Equal("swing", manager.GetActualAnimation());
+		Assert.True(RunUntil(() => { manager.Update(); return manager.GetActualAnimation() == "idle"; }, 0.2f));
 	}
 
 	[Fact]
