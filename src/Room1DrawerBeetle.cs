@@ -80,7 +80,7 @@ public class Room1DrawerBeetle : MonoBehaviour
 		// Atan2 gives the travel direction in radians; it is converted to degrees and offset by 90
 		// so the sprite faces along its path. Example: moving straight up (dx 0, dy 1) gives 90 +
 		// 90 = 180.
-		this.angle = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / 3.14159274f;
+		this.angle = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / Mathf.PI;
 		this.angleTarget = this.angle;
 		this.sWalkAnimation = FramesAnimation.GetByName(base.gameObject, "BeetleWalk");
 		this.sWalkAnimation.StartAnimating(FramesAnimation.Direction.Forward, true);
@@ -110,15 +110,15 @@ public class Room1DrawerBeetle : MonoBehaviour
 	/// </summary>
 	private bool IsWayBlocked(int d, GameObject point)
 	{
-		double num = Convert.ToDouble(point.name);
+		double waypointNumber = Convert.ToDouble(point.name);
 		if (d == -1)
 		{
-			num -= 1.0;
+			waypointNumber -= 1.0;
 		}
 		// Example: going back toward waypoint "3" with d = -1 checks gate 2, the matches.
-		if (num - (double)((int)num) < 0.1)
+		if (waypointNumber - (int)waypointNumber < 0.1)
 		{
-			switch ((int)num)
+			switch ((int)waypointNumber)
 			{
 			case 2:
 				if (this.objectZapalki.GetState() == Room1DrawerZapalki.State.Open)
@@ -184,32 +184,32 @@ public class Room1DrawerBeetle : MonoBehaviour
 			this.endIdx = 1;
 			this.startPosition = this.pathObjects[this.startIdx].transform.localPosition;
 			this.endPosition = this.pathObjects[this.endIdx].transform.localPosition;
-			this.angleTarget = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / 3.14159274f;
+			this.angleTarget = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / Mathf.PI;
 			return;
 		}
 		else if (this.IsWayBlocked(this.direction, this.pathObjects[this.endIdx]))
 		{
 			this.direction = 1;
-			int num = this.startIdx;
+			int oldStartIdx = this.startIdx;
 			this.startIdx = this.endIdx;
-			this.endIdx = num;
+			this.endIdx = oldStartIdx;
 		}
 		else
 		{
 			this.startIdx--;
 			this.endIdx--;
 		}
-		float num2 = 0.8f;
+		float jitter = 0.8f;
 		this.startPosition = this.endPosition;
 		this.endPosition = this.pathObjects[this.endIdx].transform.localPosition;
 		// Intermediate targets get up to ±0.8 random jitter in x and y; the last waypoint is exact
 		// so the beetle lands on the gum.
 		if (this.endIdx != this.pathObjects.Length - 1)
 		{
-			this.endPosition += new Vector3(UnityEngine.Random.Range(-1f * num2, num2), UnityEngine.Random.Range(-1f * num2, num2), 0f);
+			this.endPosition += new Vector3(UnityEngine.Random.Range(-1f * jitter, jitter), UnityEngine.Random.Range(-1f * jitter, jitter), 0f);
 		}
 		this.RecalculateLength();
-		this.angleTarget = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / 3.14159274f;
+		this.angleTarget = 90f + 180f * Mathf.Atan2(this.endPosition.y - this.startPosition.y, this.endPosition.x - this.startPosition.x) / Mathf.PI;
 	}
 
 	private bool CursorUpdateBeetle()
@@ -276,7 +276,7 @@ public class Room1DrawerBeetle : MonoBehaviour
 		// Cleared every frame, so CursorUpdateReturn only sees a hover set by this frame's beetle
 		// check.
 		this.overBeetle = false;
-		bool flag = false;
+		bool takeBeetle = false;
 		switch (this.state)
 		{
 		case Room1DrawerBeetle.State.Blink:
@@ -309,22 +309,22 @@ public class Room1DrawerBeetle : MonoBehaviour
 				position.z = 0f;
 				Vector3 cursorPosition = Globals.GetInputManager().GetCursorPosition();
 				cursorPosition.z = 0f;
-				bool flag2 = false;
-				bool flag3 = false;
-				Vector3 position2 = this.cukierekObject.transform.position;
-				position2.z = 0f;
+				bool overHole = false;
+				bool overGum = false;
+				Vector3 gumPosition = this.cukierekObject.transform.position;
+				gumPosition.z = 0f;
 				// Clicking either the hole or the gum starts the walk.
 				if (Vector3.Distance(position, cursorPosition) < 1f)
 				{
-					flag2 = true;
+					overHole = true;
 				}
-				if (Vector3.Distance(position2, cursorPosition) < 1f)
+				if (Vector3.Distance(gumPosition, cursorPosition) < 1f)
 				{
-					flag3 = true;
+					overGum = true;
 				}
-				if (flag2 || flag3)
+				if (overHole || overGum)
 				{
-					if (flag2)
+					if (overHole)
 					{
 						Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Over, "beetleblink_hole");
 					}
@@ -380,7 +380,7 @@ public class Room1DrawerBeetle : MonoBehaviour
 			{
 				this.sInGumAnimation.StartAnimating(FramesAnimation.Direction.Forward, true);
 			}
-			flag = this.CursorUpdateBeetle();
+			takeBeetle = this.CursorUpdateBeetle();
 			break;
 		case Room1DrawerBeetle.State.WaitAndReturn:
 			if (this.waitTime >= 0f)
@@ -396,7 +396,7 @@ public class Room1DrawerBeetle : MonoBehaviour
 			}
 			break;
 		}
-		if (flag)
+		if (takeBeetle)
 		{
 			Room1.TakeBeetle(GameObject.Find("BulbBoy").GetComponent<BulbBoy>());
 			this.state = Room1DrawerBeetle.State.WaitAndReturn;

@@ -64,7 +64,6 @@ public class Room1DrawerDymekZuka : MonoBehaviour
 
 	private void Update()
 	{
-		Room1DrawerDymekZuka.State state = this.state;
 		if (state != Room1DrawerDymekZuka.State.FadeIn)
 		{
 			if (state != Room1DrawerDymekZuka.State.Show)

@@ -52,11 +52,11 @@ public class Room1DrawerMeter : MonoBehaviour
 		position.z = 0f;
 		Vector3 cursorPosition = Globals.GetInputManager().GetCursorPosition();
 		cursorPosition.z = 0f;
-		float num = 2f;
+		float touchDistance = 2f;
 		switch (this.state)
 		{
 		case Room1DrawerMeter.State.Closed:
-			if (Vector3.Distance(position, cursorPosition) < num)
+			if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "meter");
 				if (Globals.GetInputManager().Click())
@@ -70,7 +70,7 @@ public class Room1DrawerMeter : MonoBehaviour
 			this.animProgress -= Time.deltaTime / this.speedAnim;
 			break;
 		case Room1DrawerMeter.State.Open:
-			if (Vector3.Distance(position, cursorPosition) < num)
+			if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "meter");
 				if (Globals.GetInputManager().Click())
@@ -83,9 +83,9 @@ public class Room1DrawerMeter : MonoBehaviour
 			break;
 		}
 		this.animProgress = Mathf.Clamp01(this.animProgress);
-		Vector3 b = (this.helperEnd.transform.localPosition - this.orginalPosition) * iTween.easeInOutSine(0f, 1f, this.animProgress);
-		base.transform.localPosition = this.orginalPosition + b;
+		Vector3 slide = (this.helperEnd.transform.localPosition - this.orginalPosition) * iTween.easeInOutSine(0f, 1f, this.animProgress);
+		base.transform.localPosition = this.orginalPosition + slide;
 		// The collider gets the same offset so it follows the visible object.
-		this.objectCollider.transform.localPosition = this.orginalColliderPosition + b;
+		this.objectCollider.transform.localPosition = this.orginalColliderPosition + slide;
 	}
 }

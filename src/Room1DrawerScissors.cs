@@ -50,13 +50,12 @@ public class Room1DrawerScissors : MonoBehaviour
 		position.z = 0f;
 		Vector3 cursorPosition = Globals.GetInputManager().GetCursorPosition();
 		cursorPosition.z = 0f;
-		// Despite its name, this is the blade angle in degrees, not a distance.
-		float maxDistanceDelta = 50f;
-		float num = 3f;
+		float bladeAngle = 50f;
+		float touchDistance = 3f;
 		switch (this.state)
 		{
 		case Room1DrawerScissors.State.Closed:
-			if (Vector3.Distance(position, cursorPosition) < num)
+			if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "scissors");
 				if (Globals.GetInputManager().Click())
@@ -72,8 +71,8 @@ public class Room1DrawerScissors : MonoBehaviour
 			this.animProgress = Mathf.Clamp01(this.animProgress);
 			// Closing runs the easing from 1 to 0 so the blades swing back from 50 degrees to 0.
 			float d = iTween.easeInOutSine(1f, 0f, this.animProgress);
-			this.scissors1.transform.localRotation = Quaternion.AngleAxis(maxDistanceDelta * d, Vector3.forward);
-			this.scissors2.transform.localRotation = Quaternion.AngleAxis(-maxDistanceDelta * d, Vector3.forward);
+			this.scissors1.transform.localRotation = Quaternion.AngleAxis(bladeAngle * d, Vector3.forward);
+			this.scissors2.transform.localRotation = Quaternion.AngleAxis(-bladeAngle * d, Vector3.forward);
 			if (this.animProgress >= 1f)
 			{
 				// Reset so the next animation starts from 0; clicks are ignored while an animation
@@ -84,7 +83,7 @@ public class Room1DrawerScissors : MonoBehaviour
 			break;
 		}
 		case Room1DrawerScissors.State.Open:
-			if (Vector3.Distance(position, cursorPosition) < num)
+			if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "scissors");
 				if (Globals.GetInputManager().Click())
@@ -98,9 +97,9 @@ public class Room1DrawerScissors : MonoBehaviour
 		{
 			this.animProgress += Time.deltaTime / this.speedAnim;
 			this.animProgress = Mathf.Clamp01(this.animProgress);
-			float d2 = iTween.easeInOutSine(0f, 1f, this.animProgress);
-			this.scissors1.transform.localRotation = Quaternion.AngleAxis(maxDistanceDelta * d2, Vector3.forward);
-			this.scissors2.transform.localRotation = Quaternion.AngleAxis(-maxDistanceDelta * d2, Vector3.forward);
+			float d = iTween.easeInOutSine(0f, 1f, this.animProgress);
+			this.scissors1.transform.localRotation = Quaternion.AngleAxis(bladeAngle * d, Vector3.forward);
+			this.scissors2.transform.localRotation = Quaternion.AngleAxis(-bladeAngle * d, Vector3.forward);
 			if (this.animProgress >= 1f)
 			{
 				this.animProgress = 0f;

@@ -50,7 +50,7 @@ public class Room1DrawerZapalki : MonoBehaviour
 		position.z = 0f;
 		Vector3 cursorPosition = Globals.GetInputManager().GetCursorPosition();
 		cursorPosition.z = 0f;
-		float num = 3f;
+		float touchDistance = 3f;
 		switch (this.state)
 		{
 		case Room1DrawerZapalki.State.Closed:
@@ -64,7 +64,7 @@ public class Room1DrawerZapalki : MonoBehaviour
 					Globals.GetInputManager().SetBlockTillClick(false);
 				}
 			}
-			else if (Vector3.Distance(position, cursorPosition) < num)
+			else if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "zapalki");
 				if (Globals.GetInputManager().Click())
@@ -85,7 +85,7 @@ public class Room1DrawerZapalki : MonoBehaviour
 					Globals.GetInputManager().SetBlockTillClick(false);
 				}
 			}
-			else if (Vector3.Distance(position, cursorPosition) < num)
+			else if (Vector3.Distance(position, cursorPosition) < touchDistance)
 			{
 				Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Touch, "zapalki");
 				if (Globals.GetInputManager().Click())
@@ -98,8 +98,8 @@ public class Room1DrawerZapalki : MonoBehaviour
 			break;
 		}
 		this.animProgress = Mathf.Clamp01(this.animProgress);
-		Vector3 b = (this.helperEnd.transform.localPosition - this.orginalPosition) * iTween.easeInOutSine(0f, 1f, this.animProgress);
-		base.transform.localPosition = this.orginalPosition + b;
-		this.objectCollider.transform.localPosition = this.orginalColliderPosition + b;
+		Vector3 slide = (this.helperEnd.transform.localPosition - this.orginalPosition) * iTween.easeInOutSine(0f, 1f, this.animProgress);
+		base.transform.localPosition = this.orginalPosition + slide;
+		this.objectCollider.transform.localPosition = this.orginalColliderPosition + slide;
 	}
 }
