@@ -70,11 +70,11 @@ public class FramesAnimationPlane : MonoBehaviour {
 				return;
 			}
 		}
-		Pause ppp = new Pause();
-		ppp.afterFrame = afterframe;
-		ppp.time = time;
-		ppp.direction = dir;
-		pauses.Add(ppp);
+		Pause newPause = new Pause();
+		newPause.afterFrame = afterframe;
+		newPause.time = time;
+		newPause.direction = dir;
+		pauses.Add(newPause);
 	}
 	
 
@@ -209,12 +209,12 @@ public class FramesAnimationPlane : MonoBehaviour {
 		if(check){
 			// Finishes only after passing endFrame + 1, so the last frame gets a full frame of
 			// display time.
-			if(animationDirection == Direction.Forward && actualFrame > (float)(endFrame)+1){
+			if(animationDirection == Direction.Forward && actualFrame > endFrame + 1){
 				if(returnToStartOnFinish) GoToStart();
 				else GoToEnd();
 				FinishAnimating();
 			}
-			if(animationDirection == Direction.Reverse && actualFrame < (float)(endFrame)-1 ){
+			if(animationDirection == Direction.Reverse && actualFrame < endFrame - 1){
 				if(returnToStartOnFinish) GoToStart();
 				else GoToEnd();
 				FinishAnimating();
@@ -226,24 +226,24 @@ public class FramesAnimationPlane : MonoBehaviour {
 	float pauseTime = -1;
     void Update (){
         if(frameTextures != null && animating){
-			int v = 1;
-			if(animationDirection == Direction.Reverse) v = -1;
-			float vv = v * Time.deltaTime * animationSpeed;
+			int sign = 1;
+			if(animationDirection == Direction.Reverse) sign = -1;
+			float step = sign * Time.deltaTime * animationSpeed;
 			if(pauseTime < 0){
-				float spp = actualFrame + vv;
-				bool old = false;
+				float nextFrame = actualFrame + step;
+				bool paused = false;
 				
 				for(int a=0;a<pauses.Count;a++){
 					switch(pauses[a].direction){
 					case Direction.Forward:
 						if(animationDirection == pauses[a].direction){
 							if(actualFrame < pauses[a].afterFrame){
-								if(actualFrame + vv >= pauses[a].afterFrame){
+								if(actualFrame + step >= pauses[a].afterFrame){
 									pauseTime = pauses[a].time;
 									// Parks just past the pause frame and skips the end check,
 									// then waits pauseTime seconds before it advances again.
-									spp = pauses[a].afterFrame + 0.01f;
-									old = true;
+									nextFrame = pauses[a].afterFrame + 0.01f;
+									paused = true;
 								}
 							}
 						}
@@ -253,7 +253,7 @@ public class FramesAnimationPlane : MonoBehaviour {
 					}
 				}
 				
-				SetFrame(spp,!old);
+				SetFrame(nextFrame,!paused);
 			} else {
 				pauseTime -= Time.deltaTime;
 			}
