@@ -386,12 +386,12 @@ public class AManager
 
 		if(actualTransient.aCommands.Count > 0)
 		{
-			bool started = true;
+			bool ended = true;
 			foreach(ACommand c in actualTransient.aCommands)
 			{
 				if(c.a.IsPlaying(c.aName))
 				{
-					started = false;
+					ended = false;
 				}
 				else if(c.aWrap)
 				{
@@ -400,7 +400,7 @@ public class AManager
 			}
 			
 			 // When no named Animation is still playing, the chain moves on to aAfter.
-			 if(started && actualTransient.aAfterCommand != null && actualTransient.aAfterCommand.aAfter != "")
+			 if(ended && actualTransient.aAfterCommand != null && actualTransient.aAfterCommand.aAfter != "")
 			{
 				StartAnimation(actualTransient.aAfterCommand.aAfter);
 			}

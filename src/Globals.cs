@@ -94,17 +94,15 @@ public class Globals : MonoBehaviour {
             }
             else
             {
-                int w = -1;
-                int h = -1;
+                int maxPixels = -1;
                 
                 Resolution re = Screen.currentResolution;
                 Resolution[] ress = Screen.resolutions;
-                // Picks the listed resolution with the largest pixel count; h holds that area, not
-                // a height.
+                // Picks the listed resolution with the largest pixel count.
                 foreach(Resolution res in ress){
-                    if (res.width * res.height > h)
+                    if (res.width * res.height > maxPixels)
                     {
-                        h = res.width * res.height;
+                        maxPixels = res.width * res.height;
                         re = res;
                     }
                 }

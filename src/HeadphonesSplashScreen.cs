@@ -56,17 +56,16 @@ public class HeadphonesSplashScreen : MonoBehaviour
 			{
 				fadeout = true; 
 
-				int currMaxSum = -1;
-				int currW      = -1;
+				int maxPixels = -1;
 				Resolution bestRes = Screen.currentResolution;
 				Resolution[] resList = Screen.resolutions;
 				foreach(Resolution res in resList)
 				{
 					// Keeps the resolution with the most pixels; the first entry always wins since
-					// currW starts at -1.
-					if(res.width * res.height > currW)
+					// maxPixels starts at -1.
+					if(res.width * res.height > maxPixels)
 					{
-						currW = res.width * res.height;
+						maxPixels = res.width * res.height;
 						bestRes = res;
 					}
 				}

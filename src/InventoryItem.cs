@@ -62,14 +62,14 @@ public class InventoryItem : MonoBehaviour
 
 	bool MouseOver()
 	{
-		Vector3 pos1 = transform.position;
-		pos1.z = 0.0f;
+		Vector3 itemPos = transform.position;
+		itemPos.z = 0.0f;
 
-		Vector3 pos2 = Globals.GetInputManager().GetCursorPosition();
-		pos2.z = 0.0f;
+		Vector3 cursorPos = Globals.GetInputManager().GetCursorPosition();
+		cursorPos.z = 0.0f;
 
 		// Hover radius is one world unit around the item, ignoring depth.
-		if (Vector3.Distance(pos1, pos2) < 1.0f)
+		if (Vector3.Distance(itemPos, cursorPos) < 1.0f)
 		{
 			// A click while hovering turns the cursor into the matching use tool.
 			if (Globals.GetInputManager().Click())

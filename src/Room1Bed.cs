@@ -14,13 +14,13 @@ public class Room1Bed : MonoBehaviour
 
     private void CursorUpdate()
     {
-        Vector3 bbPos = transform.position;
-        bbPos.z = 0;
+        Vector3 bedPos = transform.position;
+        bedPos.z = 0;
 
         Vector3 mPos = Globals.GetInputManager().GetCursorPosition();
         mPos.z = 0;
         // Distances are measured in the xy plane only; the cursor must be within 1.5 units.
-        if (Vector3.Distance(bbPos, mPos) < 1.5f)
+        if (Vector3.Distance(bedPos, mPos) < 1.5f)
         {
             if (Globals.GetInputManager().Click())
             {

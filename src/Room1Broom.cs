@@ -14,13 +14,13 @@ StateManager.SetState("inventory:broom", "0");
 
     private void CursorUpdate()
     {
-        Vector3 bbPos = transform.position;
-        bbPos.z = 0;
+        Vector3 broomPos = transform.position;
+        broomPos.z = 0;
 
         Vector3 mPos = Globals.GetInputManager().GetCursorPosition();
         mPos.z = 0;
         // Also needs the cursor left of x 10.27, besides being within 1.5 units.
-        if (StateManager.GetState("inventory:broom") == "0" && Vector3.Distance(bbPos, mPos) < 1.5f && mPos.x < 10.27f)
+        if (StateManager.GetState("inventory:broom") == "0" && Vector3.Distance(broomPos, mPos) < 1.5f && mPos.x < 10.27f)
         {
             if (Globals.GetInputManager().Click())
             {

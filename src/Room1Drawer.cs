@@ -15,13 +15,13 @@ public class Room1Drawer : MonoBehaviour
 
     private void CursorUpdate()
     {
-        Vector3 bbPos = transform.position;
-        bbPos.z = 0;
+        Vector3 drawerPos = transform.position;
+        drawerPos.z = 0;
 
         Vector3 mPos = Globals.GetInputManager().GetCursorPosition();
         mPos.z = 0;
         // Distances are measured in the xy plane only; the cursor must be within 1.5 units.
-        if (Vector3.Distance(bbPos, mPos) < 1.5f)
+        if (Vector3.Distance(drawerPos, mPos) < 1.5f)
         {
             if (Globals.GetInputManager().Click())
             {

@@ -5,10 +5,10 @@ using UnityEngine;
 /// </summary>
 public class Room1LampShort : MonoBehaviour {
 
-	private Room1ElectrocityOnTheLamp r;
+	private Room1ElectrocityOnTheLamp shortOnTheLamp;
 	// Use this for initialization
 	void Start () {
-		r = GameObject.Find ("kabel_prad01OnTheLamp").GetComponent<Room1ElectrocityOnTheLamp>();
+		shortOnTheLamp = GameObject.Find ("kabel_prad01OnTheLamp").GetComponent<Room1ElectrocityOnTheLamp>();
 	}
 	
 	// Update is called once per frame

@@ -27,7 +27,7 @@ public class Room1UnderBedCentipede : MonoBehaviour {
 
     private bool taken = false;
     private FramesAnimation handAnimation;
-    private Vector3 centipedePosiion;
+    private Vector3 centipedePosition;
     private float waitTime;
 
     void Start() {
@@ -43,7 +43,7 @@ public class Room1UnderBedCentipede : MonoBehaviour {
 
         handOrginalY = hand.transform.position.y;
 
-        centipedePosiion = transform.position;
+        centipedePosition = transform.position;
     }
 
     public State GetState() {
@@ -53,8 +53,8 @@ public class Room1UnderBedCentipede : MonoBehaviour {
     void CursorUpdate() {
         Vector3 pos = transform.position;
         pos.z = 0.0f;
-        Vector3 pos2 = Globals.GetInputManager().GetCursorPosition();
-        pos2.z = 0.0f;
+        Vector3 cursorPos = Globals.GetInputManager().GetCursorPosition();
+        cursorPos.z = 0.0f;
         if(StateManager.GetState("inventory:centipede") == "0") {
             if(Globals.GetInputManager().GetCursorTag() == "usecentipede" || Globals.GetInputManager().GetCursorTag() == "usebeetle" || Globals.GetInputManager().GetCursorTag() == "usefly") {
                 if(Globals.GetInputManager().Click() && !Inventory.GetVisible()) {
@@ -66,7 +66,7 @@ public class Room1UnderBedCentipede : MonoBehaviour {
 
             // The z components are zeroed, so only the on-screen x/y distance to the centipede
             // counts.
-            if(Vector3.Distance(pos2, pos) < 2.0f) {
+            if(Vector3.Distance(cursorPos, pos) < 2.0f) {
                 Globals.GetInputManager().SetCursorTypeAndTag(InputManager.CursorType.Take, "centipede");
                 if(Globals.GetInputManager().GetCursorTag() == "usebroom") {
                     if(Globals.GetInputManager().Click()) {
@@ -165,7 +165,7 @@ public class Room1UnderBedCentipede : MonoBehaviour {
                         // Maps frames 23..52 to s in 0..1. At frame 37.5, s is 0.5, x moves by
                         // 4·sin(π/4) ≈ 2.83 and y drops by 3.5.
                         float s = (broomTakeAnimation.GetFrame() - 23.0f) / (52.0f - 23.0f);
-                        Vector3 p = centipedePosiion;
+                        Vector3 p = centipedePosition;
                         p.x += 4.0f * Mathf.Sin(Mathf.PI * 0.5f * s);
                         p.y -= s * 7.0f;
 

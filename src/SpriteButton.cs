@@ -11,8 +11,8 @@ public class SpriteButton : MonoBehaviour {
 
     SpriteRenderer spriteRenderer;
 
-    bool o = false;
-    bool c = false;
+    bool over = false;
+    bool pressed = false;
     bool isClicked = false;
 
     public bool enabled = true;
@@ -25,15 +25,15 @@ public class SpriteButton : MonoBehaviour {
     }
 
     void OnMouseEnter(){    
-        o = true;
+        over = true;
     }
 
     void OnMouseExit(){
-        o = false;
+        over = false;
     }
         
     void OnMouseDown(){
-        c = true;
+        pressed = true;
     }
 
 
@@ -42,9 +42,9 @@ public class SpriteButton : MonoBehaviour {
     /// pointer is still over it. The receiver needs a SpriteButtonClicked(GameObject) method.
     /// </summary>
     void OnMouseUp(){
-        if(o && enabled)
+        if(over && enabled)
             sendMessageObject.SendMessage("SpriteButtonClicked", gameObject);
-        c = false;
+        pressed = false;
     }
 
     /// <summary>
@@ -53,11 +53,11 @@ public class SpriteButton : MonoBehaviour {
     /// </summary>
     void Update(){
         if(enabled){
-        if(c){
+        if(pressed){
             if(clicked)
                 spriteRenderer.sprite = clicked;
             scale.x = scale.y = scale.z = 1f;
-        } else if(o){
+        } else if(over){
             if(hover)
                 spriteRenderer.sprite = hover;
                 scale.x = scale.y = scale.z = hoverScale;

@@ -19,10 +19,10 @@ public class ao2d : MonoBehaviour
 		sBulbBoy = GameObject.Find("BulbBoy").GetComponent<BulbBoy>();
 		Color color = new Color(1.0f, 1.0f, 1.0f, 0.55f);
 		shadowObject.renderer.material.color = color;
-		Vector3 vector = transform.position;
+		Vector3 shadowPosition = transform.position;
 		// One unit deeper, so the shadow draws behind the object.
-		vector.z += 1;
-		shadowObject.transform.position = vector;
+		shadowPosition.z += 1;
+		shadowObject.transform.position = shadowPosition;
 		shadowObject.transform.localScale = transform.localScale;
 		orginalPos = shadowObject.transform.position;
 	}
