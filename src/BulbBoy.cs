@@ -804,8 +804,6 @@ public class BulbBoy : MonoBehaviour {
       // the helper.
       runArayProgress += Time.deltaTime / 3.5f;
       runArayProgress = Mathf.Clamp01(runArayProgress);
-      // yp is computed but never applied to the position.
-      float yp = 0.08f * Mathf.Sin(7.0f * Mathf.PI * runArayProgress); 
       Vector3 p = startRunAwayPosition;
       Vector3 pe = endRunAwayPosition;
       Vector3 pp = p + ((pe - p) * runArayProgress);

@@ -408,7 +408,7 @@ public class InputManager : MonoBehaviour {
         castedMousePosition = ray.origin + ray.direction * backgroundDistance;
         castedMousePosition.z = transform.position.z;
         if(castCount > 100) return false;
-        hits = Physics2D.RaycastAll( (Vector2) ray.origin, (Vector2) ray.direction );
+        hits = Physics2D.RaycastAll( ray.origin, ray.direction );
         for(int i = 0 ; i < hits.Length ; i++){
             if(hits[i].collider.tag == "Ground"){
                 return true;
@@ -473,7 +473,7 @@ public class InputManager : MonoBehaviour {
         oldcClick = actClick;
         actClick = Input.GetMouseButton(0);
 
-        clickPosition2D = (Vector2) Input.mousePosition;
+        clickPosition2D = Input.mousePosition;
 
         SetCursorPosition ();
 

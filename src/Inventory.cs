@@ -194,11 +194,11 @@ public class Inventory : MonoBehaviour
 		// Keeps the bar open for 2.25 seconds so the player sees the new item.
 		visibleTime = 2.25f;
 
-		GameObject Item = GameObject.Find("Inventory").GetComponent<Inventory>().inventoryItemPrefab;
-		GameObject inventoryItem = (GameObject) GameObject.Instantiate(Item);
+		GameObject itemPrefab = GameObject.Find("Inventory").GetComponent<Inventory>().inventoryItemPrefab;
+		GameObject inventoryItem = (GameObject) GameObject.Instantiate(itemPrefab);
 		inventoryItem.transform.parent = GameObject.Find("Inventory").transform;
 
-		Vector3 temp = (Vector3)Vector2.zero;
+		Vector3 temp = Vector3.zero;
 		if (inventoryObjects.Count > 0)
 		{
 			// Places the new item two units right of the last one; recalculateItemsPosition then

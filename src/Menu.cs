@@ -221,7 +221,7 @@ public class Menu : MonoBehaviour {
 				Application.LoadLevel("Room1");
 				break;
 			case "bb_menu_03help":
-				GameObject g = (GameObject)Instantiate(dhsPrefab);
+				Instantiate(dhsPrefab);
 				DreamHintSystemManager.dhsOpen = true;
 				break;
 			case "bb_menu_04quit":

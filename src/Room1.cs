@@ -184,10 +184,9 @@ Debug.Log("logic: " + Globals.GetInputManager().GetCursorTag());
             fearProgress += Time.deltaTime / 2;
             fearProgress = Mathf.Clamp01(fearProgress);
 
-            float f = 1;
             // Light scale rises from 1 and is clamped at 2, with a small 3% flicker on top.
             // Example: at progress 0.5 the base is 1 + 3.4 * 0.707, about 3.4, clamped to 2.
-            f = Mathf.Clamp(1 + 3.4f * Mathf.Sin((Mathf.PI / 2) * fearProgress), 0, 2) * (1 + 0.03f * Mathf.Sin(25 * Mathf.PI * fearProgress));
+            float f = Mathf.Clamp(1 + 3.4f * Mathf.Sin((Mathf.PI / 2) * fearProgress), 0, 2) * (1 + 0.03f * Mathf.Sin(25 * Mathf.PI * fearProgress));
             bb.LighResize(f);
 
             if (fearProgress >= 1)
@@ -204,8 +203,7 @@ Debug.Log("logic: " + Globals.GetInputManager().GetCursorTag());
             fearProgress += Time.deltaTime / 0.3f;
             fearProgress = Mathf.Clamp01(fearProgress);
 
-            float f = 1;
-            f = 1 + 1 * Mathf.Sin((Mathf.PI / 2) * (1 + fearProgress));
+            float f = 1 + 1 * Mathf.Sin((Mathf.PI / 2) * (1 + fearProgress));
             bb.LighResize(f);
 
             if (fearProgress >= 1)
@@ -589,9 +587,6 @@ Screen.showCursor = false;
 
                     lastSceneTime += Time.deltaTime;
 
-                    // Computed but not read below.
-                    float dTime = Mathf.Clamp01((lastSceneTime - 3.5f) / 0.7f);
-
                     if (!soundTrigger)
                         if (lastSceneTime > 1.1f)
                         {
@@ -612,10 +607,10 @@ Screen.showCursor = false;
 
                     if (lastSceneTime > 3.5f)
                     {
-                        float dTime2 = Mathf.Clamp01((lastSceneTime - 3.5f) / 15);
+                        float dTime = Mathf.Clamp01((lastSceneTime - 3.5f) / 15);
                         // Over the 15 s after 3.5 s the offset goes from 0 to -5.5 along 1 - cos;
-                        // for example at 7.5 s (dTime2 about 0.27) it is about -0.5.
-                        lastSceneKrolikOffset.x = -5.5f * (1 - Mathf.Sin((Mathf.PI / 2) - (Mathf.PI / 2) * dTime2));
+                        // for example at 7.5 s (dTime about 0.27) it is about -0.5.
+                        lastSceneKrolikOffset.x = -5.5f * (1 - Mathf.Sin((Mathf.PI / 2) - (Mathf.PI / 2) * dTime));
                         Vector3 targetPos = new Vector3(-0.2372742f, 1.733938f, -0.2f) + lastSceneKrolikOffset;
                         lastSceneKrolikObject.transform.localPosition = targetPos;
                     }

@@ -358,7 +358,7 @@ public class Room1Spider : MonoBehaviour
 		// The spider gets angry only when it is idle, the hero is in the normal state and not
 		// already playing fearfirst, and the hero is within 4.5 units. Switching both states at
 		// once keeps this from firing again next frame.
-		if(spiderState=="idle" && bulbboyState=="normal" && Globals.GetBulbBoy().aManager.GetActualAnimation()!="fearfirst" && Vector2.Distance(bulbboyPosition,(Vector2)transform.position)<4.5f)
+		if(spiderState=="idle" && bulbboyState=="normal" && Globals.GetBulbBoy().aManager.GetActualAnimation()!="fearfirst" && Vector2.Distance(bulbboyPosition,transform.position)<4.5f)
 		{
 			angrySpider();
 			StateManager.SetState("bulbboy:spider","fear");
