@@ -577,7 +577,7 @@ public class BulbBoy : MonoBehaviour {
     if ((idleTime > idleThreshold) && (aManager.GetActualAnimation() != "idle")) { return; }
     Debug.Log("StartDreamHint");
     if (fadetomain == true) {
-      GameObject.Find("Room").GetComponent<global::Room1>().StartFadeToMain();
+      GameObject.Find("Room").GetComponent<Room1>().StartFadeToMain();
     }
     aManager.StartAnimation("idlesleepstart");
     lastAnimation = aManager.GetActualAnimation();

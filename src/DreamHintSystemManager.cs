@@ -10,7 +10,7 @@ public class DreamHintSystemManager : MonoBehaviour
 
 
 	static string[] dhskeys = { "dhs:grandparadine", "dhs:doorfirst", "dhs:broom", "dhs:underbed", "dhs:broomcentipede", "dhs:cablefly", "dhs:drawer", "dhs:beetlegum", "dhs:feedspider", "dhs:doorend" };
-	static Sprite[] hints = new Sprite[10];
+	static Sprite[] hints = new Sprite[dhskeys.Length];
 
 	public static bool dhsOpen = false;
 
