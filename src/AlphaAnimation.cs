@@ -132,14 +132,14 @@ public class AlphaAnimation : MonoBehaviour
 		if(animating)
 		{
 			
-			int aa = 1;
+			int sign = 1;
 			
 			if(alphaDirection == AlphaAnimation.Direction.FadeOut)
-				aa = -1;
+				sign = -1;
 			
 			// Alpha moves 1/time per second, so time 0 gives an infinite step and finishes at
 			// once.
-			alpha += aa*Time.deltaTime/time;
+			alpha += sign*Time.deltaTime/time;
 			
 			if(alphaDirection == Direction.FadeIn && alpha >= 1)
 			{

@@ -51,12 +51,6 @@ public class titlescreen : MonoBehaviour
 	void UpdateGameObjects()
 	{
 		animProgress += Time.deltaTime / 3.0f;
-
-		{
-			float tan = Mathf.Sin(animProgress);
-
-
-		}
 	}
 
 	void Update()
