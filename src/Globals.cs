@@ -96,17 +96,17 @@ public class Globals : MonoBehaviour {
             {
                 int maxPixels = -1;
                 
-                Resolution re = Screen.currentResolution;
-                Resolution[] ress = Screen.resolutions;
+                Resolution bestRes = Screen.currentResolution;
+                Resolution[] resList = Screen.resolutions;
                 // Picks the listed resolution with the largest pixel count.
-                foreach(Resolution res in ress){
+                foreach(Resolution res in resList){
                     if (res.width * res.height > maxPixels)
                     {
                         maxPixels = res.width * res.height;
-                        re = res;
+                        bestRes = res;
                     }
                 }
-                Screen.SetResolution(re.width, re.height, true);
+                Screen.SetResolution(bestRes.width, bestRes.height, true);
             }
         }
 	}
